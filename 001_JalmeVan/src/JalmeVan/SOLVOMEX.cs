@@ -4,6 +4,7 @@ using JalmeVan.MainUpgrade;
 using System;
 using JalmeVan.Account.Login;
 using JalmeVan.Account.RestorePass;
+using JalmeVan.Account.WXLogin;
 using JalmeVan.Pay.CheckOrder;
 using System.IO;
 using SimpleJSON;
@@ -95,6 +96,21 @@ namespace JalmeVan
 		/// 支付校验回调
 		/// </summary>
 		private Action<CheckOrderResultInfo> checkOrderCallback;
+
+		/// <summary>
+		/// 补单回调（平台为支付创建的订单号）
+		/// </summary>
+		private Action<string> returnCheckOrderCallback;
+
+		/// <summary>
+		/// 平台退出游戏回调
+		/// </summary>
+		private Action<bool> exitGameCallback;
+
+		/// <summary>
+		/// 微信登录回调
+		/// </summary>
+		private Action<WXLoginResultInfo> wxLoginCallback;
 
 		private static SOLVOMEX instance;
 
@@ -589,7 +605,7 @@ namespace JalmeVan
 				if (!fakeOrders.Contains(fakeOrderID))
 					fakeOrders.Add(fakeOrderID);
 				//客户端发货回调
-				string json = "{\"Status\":0,\"ErrorMsg\": \"\"}";
+				string json = "{\"Status\":0,\"OrderIDStr\": \"" + fakeOrderID + "\"}";
                 Debug.Log(json);
                 SOLVOMEXProxy proxy = GameObject.FindObjectOfType<SOLVOMEXProxy>();
                 proxy.OnJavaPayResult(json);
@@ -617,13 +633,13 @@ namespace JalmeVan
             else if (Util.IsPlatformWindows())
             {
                 Debug.Log("本地支付测试: 通过StartPayAsnyc下的订单都被认为已支付");
-                ECheckOrderResultStatus status = ECheckOrderResultStatus.Paid;
+                ECheckOrderResultStatus status = ECheckOrderResultStatus.OrderNotExist;
                 if (fakeOrders.Contains(orderIDStr))
-                    status = ECheckOrderResultStatus.OrderNotExist;
+                    status = ECheckOrderResultStatus.Paid;
 
 				// Status is written as the enum's integer value, so the parsed result depends on
 				// ECheckOrderResultStatus numbering.
-				string json = "{\"Status\":" + (int)status + ",\"ErrorMsg\": \"\"}";
+				string json = "{\"Status\":" + (int)status + ",\"ErrorMsg\": \"\",\"Order\": \"" + orderIDStr + "\"}";
                 Debug.Log(json);
                 SOLVOMEXProxy proxy = GameObject.FindObjectOfType<SOLVOMEXProxy>();
                 proxy.OnJavaCheckOrderResult(json);
@@ -709,6 +725,76 @@ namespace JalmeVan
             return yijieuserid;
         }
 
+
+        /// <summary>
+        /// Asks the platform on every call whether order checking (补单) is on; false off Android.
+        /// </summary>
+        public bool GetIsOpenCheckOrder()
+        {
+            object[] okWithResult = Util.TryCallStaticJavaMethod<bool>("com.dordano.solvomex.GSDKJNI", "GetIsOpenCheckOrder");
+            return (bool)okWithResult[0] && (bool)okWithResult[1];
+        }
+
+        /// <summary>
+        /// The callback stays registered: it receives the id of every order the platform opens for a
+        /// payment, so the game can check that order again later.
+        /// </summary>
+        public void SetReturnCheckOrder(Action<string> callback)
+        {
+            returnCheckOrderCallback = callback;
+            Debug.Log("JNI Call: GSDKJNI:SetReturnCheckOrder");
+            Util.TryCallStaticJavaMethod("com.dordano.solvomex.GSDKJNI", "SetReturnCheckOrder", callback != null);
+        }
+        internal void OnJavaReturnCheckOrder(string orderIDStr)
+        {
+            if (returnCheckOrderCallback != null)
+                returnCheckOrderCallback(orderIDStr);
+        }
+
+        public bool hasPlatformExitGame()
+        {
+            object[] okWithResult = Util.TryCallStaticJavaMethod<bool>("com.dordano.solvomex.GSDKJNI", "HasPlatformExitGame");
+            return (bool)okWithResult[0] && (bool)okWithResult[1];
+        }
+
+        /// <summary>
+        /// Shows the platform's own exit dialog; the callback gets true when the player confirms.
+        /// </summary>
+        public void platformExitGame(Action<bool> callback)
+        {
+            exitGameCallback = callback;
+            Debug.Log("JNI Call: GSDKJNI:StartExitGameWithGUI");
+            Util.TryCallStaticJavaMethod("com.dordano.solvomex.GSDKJNI", "StartExitGameWithGUI");
+        }
+        internal void OnJavaExitGameResult(bool exit)
+        {
+            if (exitGameCallback != null)
+            {
+                exitGameCallback(exit);
+                exitGameCallback = null;
+            }
+        }
+
+        public void ChangeWXLoginUUID()
+        {
+            Debug.Log("JNI Call: GSDKJNI:ChangeWXLoginUUID");
+            Util.TryCallStaticJavaMethod("com.dordano.solvomex.GSDKJNI", "ChangeWXLoginUUID");
+        }
+
+        public void StartWXLoginWithGUI(Action<WXLoginResultInfo> callback)
+        {
+            wxLoginCallback = callback;
+            Debug.Log("JNI Call: GSDKJNI:StartWXLoginWithGUI");
+            Util.TryCallStaticJavaMethod("com.dordano.solvomex.GSDKJNI", "StartWXLoginWithGUI");
+        }
+        internal void OnJavaWXLoginResult(WXLoginResultInfo wxLoginResultInfo)
+        {
+            if (wxLoginCallback != null)
+            {
+                wxLoginCallback(wxLoginResultInfo);
+                wxLoginCallback = null;
+            }
+        }
 
         public string SOLVOMEXPayCallbackURL { get => solvoMexPayCallbackURL; set => solvoMexPayCallbackURL = value; }
 

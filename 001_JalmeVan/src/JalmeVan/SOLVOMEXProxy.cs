@@ -1,6 +1,7 @@
 using UnityEngine;
 using JalmeVan.Account.Login;
 using JalmeVan.Account.RestorePass;
+using JalmeVan.Account.WXLogin;
 using JalmeVan.Pay;
 using JalmeVan.Pay.CheckOrder;
 using JalmeVan.MainUpgrade;
@@ -23,7 +24,7 @@ namespace JalmeVan
 
         public void OnJavaRestorePassResult(string restorePassInfo)
         {
-            RestorePassResultInfo info = RestorePassResultInfo.FromJsonStr("");
+            RestorePassResultInfo info = RestorePassResultInfo.FromJsonStr(restorePassInfo);
             SOLVOMEX.Instance.OnJavaRestorePassResult(info);
         }
 
@@ -53,6 +54,23 @@ namespace JalmeVan
         {
             CheckOrderResultInfo info = CheckOrderResultInfo.FromJsonStr(checkOrderInfoStr);
             SOLVOMEX.Instance.OnJavaCheckOrderResult(info);
+        }
+
+        public void OnJavaReturnCheckOrderResult(string orderIDStr)
+        {
+            // The plain order id, not JSON.
+            SOLVOMEX.Instance.OnJavaReturnCheckOrder(orderIDStr);
+        }
+
+        public void OnJavaExitGameResult(string exitGameInfoStr)
+        {
+            SOLVOMEX.Instance.OnJavaExitGameResult(JSONNode.Parse(exitGameInfoStr)["Exit"].AsBool);
+        }
+
+        public void OnJavaWXLoginResult(string wxLoginInfo)
+        {
+            WXLoginResultInfo info = WXLoginResultInfo.FromJsonStr(wxLoginInfo);
+            SOLVOMEX.Instance.OnJavaWXLoginResult(info);
         }
 
 

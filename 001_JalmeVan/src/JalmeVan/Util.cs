@@ -8,7 +8,7 @@ namespace JalmeVan
         /// Returns [success, value]: [true, Java return value] on Android, otherwise [false,
         /// message text]. Callers must check element 0 before reading element 1.
         /// </summary>
-        internal static object[] TryCallStaticJavaMethod<ReturnType>(string className, string methodName, object[] args)
+        internal static object[] TryCallStaticJavaMethod<ReturnType>(string className, string methodName, params object[] args)
         {
             if (Application.platform == RuntimePlatform.Android)
             {
@@ -36,7 +36,7 @@ namespace JalmeVan
         /// <summary>
         /// Same result shape as the generic overload, but on success the array holds only [true].
         /// </summary>
-        internal static object[] TryCallStaticJavaMethod(string className, string methodName, object[] args)
+        internal static object[] TryCallStaticJavaMethod(string className, string methodName, params object[] args)
         {
             if (Application.platform == RuntimePlatform.Android)
             {
