@@ -241,6 +241,14 @@ namespace UnityEngine
                 foreach (var e in list) copy.Add(Remap(e, map));
                 return copy;
             }
+            if (v != null && v.GetType().IsClass && v.GetType().IsSerializable && v.GetType().Namespace?.StartsWith("System") != true)
+            {
+                // A serializable plain object of the game's (e.g. a button's delegate) is copied with its fields remapped.
+                var copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+                foreach (var f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    f.SetValue(copy, Remap(f.GetValue(v), map));
+                return copy;
+            }
             return v;
         }
     }
