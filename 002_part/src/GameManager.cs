@@ -36,7 +36,7 @@ public class GameManager
 
 		// Notices are fetched only off the internal network and on channels other than cyberTV.
 		// There the lists stay empty.
-		if (!SOLVOMEX.Instance.IsInternalNetworkPlatform () && SOLVOMEX.Instance.SOLVOMEXChannelName != "cyberTV") {
+		if (!SOLVOMEX.Instance.IsInternalNetworkPlatform () && SOLVOMEX.Instance.SOLVOMEXPlatformName != "cyberTV") {
 			testHttp.GetInstance ().GetNotice ((JsonData result) => {
 				// The callback fills the lists in the order the server sends them. Titles ending
 				// in neither "￥" nor "#" are dropped.
@@ -574,7 +574,7 @@ public class GameManager
 			bool b = false;
 			// On cyberTV a key counts on release. Everywhere else it counts on the frame it is
 			// pressed.
-			if (SOLVOMEX.Instance.SOLVOMEXChannelName == "cyberTV") {
+			if (SOLVOMEX.Instance.SOLVOMEXPlatformName == "cyberTV") {
 				b = Input.GetKeyUp (keycode);
             }
             else
@@ -605,12 +605,12 @@ public class GameManager
 
 	public static bool isLocalGift ()
 	{
-		return SOLVOMEX.Instance.SOLVOMEXChannelName == "HneGameTV"
-			|| SOLVOMEX.Instance.SOLVOMEXChannelName == "eGameINTV"
-			|| SOLVOMEX.Instance.SOLVOMEXChannelName == "HbeGameTV"
-			|| SOLVOMEX.Instance.SOLVOMEXChannelName == "SceGameTV"
-			|| SOLVOMEX.Instance.SOLVOMEXChannelName == "AheGameTV"
-			|| SOLVOMEX.Instance.SOLVOMEXChannelName == "GdeGameTV";
+		return SOLVOMEX.Instance.SOLVOMEXPlatformName == "HneGameTV"
+			|| SOLVOMEX.Instance.SOLVOMEXPlatformName == "eGameINTV"
+			|| SOLVOMEX.Instance.SOLVOMEXPlatformName == "HbeGameTV"
+			|| SOLVOMEX.Instance.SOLVOMEXPlatformName == "SceGameTV"
+			|| SOLVOMEX.Instance.SOLVOMEXPlatformName == "AheGameTV"
+			|| SOLVOMEX.Instance.SOLVOMEXPlatformName == "GdeGameTV";
 	}
 
 	public static Vector3 WorldToUI (Vector3 point)

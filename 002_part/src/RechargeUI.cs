@@ -449,7 +449,7 @@ public class RechargeUI : MonoBehaviour
                 {
                     uicontrol.canCloseSelectRechargePanel = true;
                 }
-                if (payResult.Status == JalmeVan.Pay.EPayResultStatus.SUCCESS)
+                if (payResult.Status == JalmeVan.Pay.EPayResultStatus.Succeed)
                 {
                     Debug.Log("支付成功：" + payResult.OrderIDStr);
                     Global.DeletePayStr(payResult.OrderIDStr);
@@ -491,7 +491,7 @@ public class RechargeUI : MonoBehaviour
                     }
                     //增加key值
                     Global.savedata.AddPay((int)payinfo.PriceInCurrency / 100);
-                    if (!JalmeVan.SOLVOMEX.Instance.IsInternalNetworkPlatform() && JalmeVan.SOLVOMEX.Instance.SOLVOMEXChannelName != "cyberTV")
+                    if (!JalmeVan.SOLVOMEX.Instance.IsInternalNetworkPlatform() && JalmeVan.SOLVOMEX.Instance.SOLVOMEXPlatformName != "cyberTV")
                     {
                         if (Global.savedata.account.pay == (int)payinfo.PriceInCurrency / 100)
                             MainMenu.GetInstance().noticeunlocksave = true;
@@ -504,7 +504,7 @@ public class RechargeUI : MonoBehaviour
                     }
 
                 }
-                else if (payResult.Status == JalmeVan.Pay.EPayResultStatus.CANCEL)
+                else if (payResult.Status == JalmeVan.Pay.EPayResultStatus.Cancelled)
                 {
                     if (StartMenu.IsCheckOrder)
                     {
@@ -633,7 +633,7 @@ public class RechargeUI : MonoBehaviour
     {
         Debug.Log("收到回调" + result.Status + "订单号" + result.Order);
         Global.UpdatePayStatus(result.Order, false);
-        if (result.Status == JalmeVan.Pay.CheckOrder.ECheckOrderResultStatus.SUCCESS)
+        if (result.Status == JalmeVan.Pay.CheckOrder.ECheckOrderResultStatus.Paid)
         {
             Debug.Log("验证成功，发货: " + result.Order);
 
@@ -656,7 +656,7 @@ public class RechargeUI : MonoBehaviour
             float pricetemp = GameManager.GetPriceByPropID(propid);
             Debug.Log(pricetemp);
             Global.savedata.AddPay((int)(pricetemp / 100f));
-            if (!JalmeVan.SOLVOMEX.Instance.IsInternalNetworkPlatform() && JalmeVan.SOLVOMEX.Instance.SOLVOMEXChannelName != "cyberTV")
+            if (!JalmeVan.SOLVOMEX.Instance.IsInternalNetworkPlatform() && JalmeVan.SOLVOMEX.Instance.SOLVOMEXPlatformName != "cyberTV")
             {
                 if (Global.savedata.account.pay == (int)(pricetemp / 100f))
                     MainMenu.GetInstance().noticeunlocksave = true;
@@ -690,20 +690,20 @@ public class RechargeUI : MonoBehaviour
         StartMenu.payinfoNow = payinfo;
         JalmeVan.SOLVOMEX.Instance.StartPayAsync(payinfo, (payResult) =>
         {
-            if (payResult.Status == JalmeVan.Pay.EPayResultStatus.SUCCESS)
+            if (payResult.Status == JalmeVan.Pay.EPayResultStatus.Succeed)
             {
                 Debug.Log("支付成功：" + payResult.OrderIDStr);
                 Global.DeletePayStr(payResult.OrderIDStr);
                 Notice("支付成功！");
                 //--增加key值
                 Global.savedata.AddPay((int)payinfo.PriceInCurrency / 100);
-                if (!JalmeVan.SOLVOMEX.Instance.IsInternalNetworkPlatform() && JalmeVan.SOLVOMEX.Instance.SOLVOMEXChannelName != "cyberTV")
+                if (!JalmeVan.SOLVOMEX.Instance.IsInternalNetworkPlatform() && JalmeVan.SOLVOMEX.Instance.SOLVOMEXPlatformName != "cyberTV")
                 {
                     if (Global.savedata.account.pay == (int)payinfo.PriceInCurrency / 100)
                         MainMenu.GetInstance().noticeunlocksave = true;
                 }
             }
-            else if (payResult.Status == JalmeVan.Pay.EPayResultStatus.CANCEL)
+            else if (payResult.Status == JalmeVan.Pay.EPayResultStatus.Cancelled)
             {
                 if (StartMenu.IsCheckOrder)
                 {
@@ -1211,7 +1211,7 @@ public class RechargeUI : MonoBehaviour
         JalmeVan.SOLVOMEX.Instance.StartPayAsync(payinfo, (payResult) =>
         {
             CloseEnterRechargePanel();
-            if (payResult.Status == JalmeVan.Pay.EPayResultStatus.SUCCESS)
+            if (payResult.Status == JalmeVan.Pay.EPayResultStatus.Succeed)
             {
                 Debug.Log("支付成功：" + payResult.OrderIDStr);
                 Global.DeletePayStr(payResult.OrderIDStr);
@@ -1250,7 +1250,7 @@ public class RechargeUI : MonoBehaviour
                 }
                 //--增加key值
                 Global.savedata.AddPay((int)payinfo.PriceInCurrency / 100);
-                if (!JalmeVan.SOLVOMEX.Instance.IsInternalNetworkPlatform() && JalmeVan.SOLVOMEX.Instance.SOLVOMEXChannelName != "cyberTV")
+                if (!JalmeVan.SOLVOMEX.Instance.IsInternalNetworkPlatform() && JalmeVan.SOLVOMEX.Instance.SOLVOMEXPlatformName != "cyberTV")
                 {
                     if (Global.savedata.account.pay == (int)payinfo.PriceInCurrency / 100)
                         MainMenu.GetInstance().noticeunlocksave = true;
@@ -1263,7 +1263,7 @@ public class RechargeUI : MonoBehaviour
                 }
 
             }
-            else if (payResult.Status == JalmeVan.Pay.EPayResultStatus.CANCEL)
+            else if (payResult.Status == JalmeVan.Pay.EPayResultStatus.Cancelled)
             {
                 if (StartMenu.IsCheckOrder)
                 {

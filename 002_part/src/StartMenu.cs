@@ -203,7 +203,7 @@ public class StartMenu : MonoBehaviour
 
 		// The channel name wins over the platform id: both cases clear isLimitCost20 and turn on a
 		// different limit.
-		switch (SOLVOMEX.Instance.SOLVOMEXChannelName) {
+		switch (SOLVOMEX.Instance.SOLVOMEXPlatformName) {
 		case "AheGameTV":
 			GameManager.isLimitCost20 = false;
 			GameManager.isLimitCost10 = true;
@@ -255,7 +255,7 @@ public class StartMenu : MonoBehaviour
             getPlatformID();
             // 是否为内网平台
             GameManager.IsInternalNetworkPlatform = true;
-            Debug.Log("SOLVOMEXChannelName:" + SOLVOMEX.Instance.SOLVOMEXChannelName);
+            Debug.Log("SOLVOMEXPlatformName:" + SOLVOMEX.Instance.SOLVOMEXPlatformName);
             IsCheckOrder = SOLVOMEX.Instance.GetIsOpenCheckOrder();
             Debug.Log("SOLVOMEX.Instance.GetIsOpenCheckOrder() :: " + IsCheckOrder);
             if (IsCheckOrder)
@@ -421,7 +421,7 @@ public class StartMenu : MonoBehaviour
         else {
             // On internal-network platforms and on cyberTV the start-only menu is always shown and
             // the announcement request is skipped.
-            if (SOLVOMEX.Instance.IsInternalNetworkPlatform() || SOLVOMEX.Instance.SOLVOMEXChannelName == "cyberTV")
+            if (SOLVOMEX.Instance.IsInternalNetworkPlatform() || SOLVOMEX.Instance.SOLVOMEXPlatformName == "cyberTV")
             {
                 SetNoSaveBtn();
                 return;
@@ -443,7 +443,7 @@ public class StartMenu : MonoBehaviour
 		
     public void GetAnnouceList()
     {
-        if (SOLVOMEX.Instance.IsInternalNetworkPlatform() || SOLVOMEX.Instance.SOLVOMEXChannelName == "cyberTV")
+        if (SOLVOMEX.Instance.IsInternalNetworkPlatform() || SOLVOMEX.Instance.SOLVOMEXPlatformName == "cyberTV")
         {
             return;
         }
@@ -508,7 +508,7 @@ public class StartMenu : MonoBehaviour
         if (counting > 0.5f&& control.nowBtn == startBtn3.GetComponent<TVBtn>())
         {
             // On cyberTV most keys fire on release, while Right, Enter and Return fire on press.
-            if (SOLVOMEX.Instance.SOLVOMEXChannelName == "cyberTV")
+            if (SOLVOMEX.Instance.SOLVOMEXPlatformName == "cyberTV")
             {
                 if (Input.GetKeyUp(KeyCode.UpArrow) ||
                    Input.GetKeyUp(KeyCode.DownArrow) ||

@@ -45,7 +45,7 @@ public class StartServer : MonoBehaviour{
 		Debug.Log ("收到回调" + result.Status + "订单号"+result.Order);
 		// Pending-flag is cleared for the order whatever the result.
 		Global.UpdatePayStatus (result.Order,false);
-		if (result.Status == ECheckOrderResultStatus.CONFIRM_SUCCESS) {
+		if (result.Status == ECheckOrderResultStatus.Paid) {
 			Debug.Log("验证成功，发货: " + result.Order);
 			string proid = string.Empty;
 			// The product id must be read before DeletePayStr removes the saved order; if none
@@ -73,7 +73,7 @@ public class StartServer : MonoBehaviour{
 			
 			// Account pay equal to this purchase alone means it is the first payment, which
 			// triggers the unlock notice.
-			if(!SOLVOMEX.Instance.IsInternalNetworkPlatform() && SOLVOMEX.Instance.SOLVOMEXChannelName != "cyberTV" && Global.savedata.account.pay == (int)(price/100)){
+			if(!SOLVOMEX.Instance.IsInternalNetworkPlatform() && SOLVOMEX.Instance.SOLVOMEXPlatformName != "cyberTV" && Global.savedata.account.pay == (int)(price/100)){
 				MainMenu.GetInstance().noticeunlocksave = true;
 			}
 			if(MainMenu.GetInstance().transform != null){

@@ -1,0 +1,6 @@
+public enum EffectEnum
+{
+	E_Bomb,
+	E_DarkHoleBig,
+	E_SlowDown,
+}

@@ -1,0 +1,8 @@
+public enum GameMode
+{
+	INFINITE,
+	INFINITE2P,
+	LOCALFLGHT,
+	AIFLGHT,
+	TRY,
+}

@@ -1,0 +1,5 @@
+public enum GameProduce
+{
+	WAITTOSTART,
+	GAMING,
+}

@@ -1,0 +1,6 @@
+public enum JoyControl
+{
+	P1,
+	P2,
+	JoystickA,
+}

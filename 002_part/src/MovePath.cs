@@ -1,0 +1,6 @@
+public enum MovePath
+{
+	Move2,
+	JUMP,
+	ARRIVE,
+}

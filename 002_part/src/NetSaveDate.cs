@@ -1,0 +1,4 @@
+public class NetSaveDate
+{
+	public StartMenu startmenu;
+}

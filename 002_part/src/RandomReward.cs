@@ -1,0 +1,6 @@
+public struct RandomReward
+{
+	public int id;
+	public RandomRewardType type;
+	public int coinCount;
+}

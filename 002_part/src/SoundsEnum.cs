@@ -1,0 +1,5 @@
+public enum SoundsEnum
+{
+	propblood,
+	buttonmove,
+}
