@@ -203,7 +203,7 @@ public class GameManager
 	{
 		// The result is the raw difference of two atan2 angles in radians, so it can fall anywhere
 		// in (-2π, 2π). It is not wrapped. For example, s=(−1,−0.01) and e=(−1,0.01) give about
-		// −2π+0.02.
+		// 2π−0.02.
 		float a = Mathf.Atan2 (s.y, s.x);
 		float b = Mathf.Atan2 (e.y, e.x);
 		return b - a;

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 /// <summary>
 /// The phone gamepads' listener: keeps each client that connects, accepted in the background. It
-/// listens once; a later Run is a no-op.
+/// listens once; a later Run is a no-op until Stop.
 /// </summary>
 public class TcpHelper
 {
@@ -18,14 +18,27 @@ public class TcpHelper
 			return;
 		listener = new TcpListener(IPAddress.Parse(ip), port);
 		listener.Start();
-		Task.Run(Accept);
+		TcpListener l = listener;
+		Task.Run(() => Accept(l));
 	}
 
-	async Task Accept()
+	// Stops listening and closes the clients, so that a later Run listens again.
+	public void Stop()
+	{
+		listener?.Stop();
+		listener = null;
+		lock (clientPool)
+		{
+			clientPool.ForEach(c => c.Close());
+			clientPool.Clear();
+		}
+	}
+
+	async Task Accept(TcpListener l)
 	{
 		while (true)
 		{
-			TcpClient client = await listener.AcceptTcpClientAsync();
+			TcpClient client = await l.AcceptTcpClientAsync();
 			lock (clientPool)
 				clientPool.Add(client);
 		}
