@@ -1,26 +1,18 @@
+using System.Collections;
 using UnityEngine;
 
-// A balloon: listed in GameControl.balloons while enabled, popped (destroyed) when its hp runs out.
-public class Balloon : MonoBehaviour
+// A balloon (GameControl.balloons): one hit pops it.
+public class Balloon : BattleTarget
 {
-	public int hp = 1;
+	protected override IList List { get { return GameControl.balloons; } }
 
-	void OnEnable ()
+	public Balloon ()
 	{
-		GameControl.balloons.Add (this);
-	}
-
-	void OnDisable ()
-	{
-		GameControl.balloons.Remove (this);
+		hp = 1;
 	}
 
 	public void ShootBalloon (int att, int score, GameObject bullet, JoyControl controller)
 	{
-		hp -= att;
-		if (hp <= 0) {
-			GameControl.balloons.Remove (this);
-			Destroy (gameObject);
-		}
+		Hit (att);
 	}
 }

@@ -58,6 +58,16 @@ public class MainMenu : ScreenControl
 		Close(rechargePanel, gameObject);
 	}
 
+	// The cloud-save settings, made from "UI/SettingPanel" each time: SettingPanel destroys it when closed.
+	public void OpenSettingPanel()
+	{
+		GameObject panel = Instantiate(Resources.Load("UI/SettingPanel")) as GameObject;
+		panel.name = "SettingPanel";
+		panel.transform.SetParent(transform);
+		SettingPanel.GetInstance().Init(panel.transform);
+		SettingPanel.GetInstance().Show(true);
+	}
+
 	public void CloseDailyRewardPanel()
 	{
 		Close(dailyRewardPanel, gameObject);

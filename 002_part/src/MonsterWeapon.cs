@@ -1,26 +1,12 @@
-using UnityEngine;
+using System.Collections;
 
-// A monster's bullet: listed in GameControl.monsterweapons while enabled, destroyed when its hp runs out.
-public class MonsterWeapon : MonoBehaviour
+// A monster's bullet (GameControl.monsterweapons).
+public class MonsterWeapon : BattleTarget
 {
-	public int hp = 100;
-
-	void OnEnable ()
-	{
-		GameControl.monsterweapons.Add (this);
-	}
-
-	void OnDisable ()
-	{
-		GameControl.monsterweapons.Remove (this);
-	}
+	protected override IList List { get { return GameControl.monsterweapons; } }
 
 	public void LoseHp (int att)
 	{
-		hp -= att;
-		if (hp <= 0) {
-			GameControl.monsterweapons.Remove (this);
-			Destroy (gameObject);
-		}
+		Hit (att);
 	}
 }

@@ -1,26 +1,12 @@
-using UnityEngine;
+using System.Collections;
 
-// An obstacle of the battle: listed in GameControl.obstacles while enabled, destroyed when its hp runs out.
-public class Obstacle : MonoBehaviour
+// An obstacle of the battle (GameControl.obstacles).
+public class Obstacle : BattleTarget
 {
-	public int hp = 100;
-
-	void OnEnable ()
-	{
-		GameControl.obstacles.Add (this);
-	}
-
-	void OnDisable ()
-	{
-		GameControl.obstacles.Remove (this);
-	}
+	protected override IList List { get { return GameControl.obstacles; } }
 
 	public void LoseHp (int att)
 	{
-		hp -= att;
-		if (hp <= 0) {
-			GameControl.obstacles.Remove (this);
-			Destroy (gameObject);
-		}
+		Hit (att);
 	}
 }

@@ -25,13 +25,8 @@ public class SaveListPanel : PanelBase
 	{
 		ServerSaveData.GetInstance().LoadList(account, delegate (string result)
 		{
-			if (result.Equals("Error"))
-			{
-				Global.NoticeNoInternet();
-				return;
-			}
-			JsonData json = JsonMapper.ToObject(result);
-			if ((int)json["status"] != 0)
+			JsonData json = Answer(result);
+			if (json == null)
 				return;
 			if (json["data"].Count == 0)
 			{
@@ -65,13 +60,8 @@ public class SaveListPanel : PanelBase
 	{
 		ServerSaveData.GetInstance().LoadSaveData(ga, delegate (string result)
 		{
-			if (result.Equals("Error"))
-			{
-				Global.NoticeNoInternet();
-				return;
-			}
-			JsonData json = JsonMapper.ToObject(result);
-			if ((int)json["status"] != 0)
+			JsonData json = Answer(result);
+			if (json == null)
 				return;
 			Global.SetAllSaveData((string)json["data"]["Data"]);
 			Global.SetSaveAccount(ga.Account);
@@ -79,6 +69,18 @@ public class SaveListPanel : PanelBase
 			Show(false);
 			NoticeUI.GetInstance().Refresh("存档读取成功");
 		});
+	}
+
+	// The answer when it is status 0, else null; no network is noticed here, other statuses by ServerSaveData.
+	static JsonData Answer(string result)
+	{
+		if (result.Equals("Error"))
+		{
+			Global.NoticeNoInternet();
+			return null;
+		}
+		JsonData json = JsonMapper.ToObject(result);
+		return (int)json["status"] == 0 ? json : null;
 	}
 
 	public override void Show(bool b)

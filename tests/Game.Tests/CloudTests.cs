@@ -81,21 +81,22 @@ namespace Game.Tests
         static string Notice => Text("NoticeUI/Label");
         static bool Loading => Shown("HttpLoadingPanel");
 
-        // The main menu with its hidden setting panel, opened.
+        // The main menu opening its setting panel from the panel's prefab.
         void OpenSettings()
         {
             main = Obj("MainMenu");
-            main.AddComponent<MainMenu>();
-            panel = Obj("SettingPanel", main);
-            panel.SetActive(false);
+            var menu = main.AddComponent<MainMenu>();
+            var prefab = EngineHost.Prefab("SettingPanel");
+            prefab.SetActive(false);
             foreach (var b in new[] { "closebtn", "SetAccountBtn", "desBtn", "updateBtn", "findBackBtn" })
-                Button(b, panel).gameObject.AddComponent<UIButton>();
+                Button(b, prefab).gameObject.AddComponent<UIButton>();
             foreach (var l in new[] { "note1", "accountname", "savetime" })
-                Add<UILabel>(l, panel);
-            Add<UILabel>("note2", Obj("error", panel));
-            panel.AddComponent<ControlUITV>();
-            SettingPanel.GetInstance().Init(panel.transform);
-            SettingPanel.GetInstance().Show(true);
+                Add<UILabel>(l, prefab);
+            Add<UILabel>("note2", Obj("error", prefab));
+            prefab.AddComponent<ControlUITV>();
+            EngineHost.RegisterResource("UI/SettingPanel", prefab);
+            menu.OpenSettingPanel();
+            panel = GameObject.Find("MainMenu/SettingPanel");
             EngineHost.Frame();
         }
 
