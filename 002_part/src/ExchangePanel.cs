@@ -14,7 +14,7 @@ public class ExchangePanel : MonoBehaviour {
 	
 	void ClickYes()
 	{
-		// With too few diamonds, the recharge panel opens for the missing amount instead.
+		// With too few diamonds, the recharge panel opens for the price; it picks a tier by what is missing.
 		if(Global.savedata.account.rmb>=needdiamond)
 		{	
 		   Global.savedata.updateMoney(needdiamond*1000,-needdiamond);
@@ -31,7 +31,7 @@ public class ExchangePanel : MonoBehaviour {
 		   this.transform.gameObject.SetActive(false);
 		}else
 		{
-			int diamond=needdiamond-Global.savedata.account.rmb;
+			int diamond=needdiamond;
 			if(mainmenu)
 		   {
 			   // Either mainmenu or uicontrol must be assigned; the panel works under both menus.

@@ -406,7 +406,7 @@ public class GameManager
 	//支付受限制的地区
 	public static bool isLimitPay ()
 	{
-		if (Global.platformStr == "Cyber" || Global.platformStr == "tjlttv" || isLimitCost15 || isLimitCost20 ||isLimitCost20 || isLimitCost10)
+		if (Global.platformStr == "Cyber" || Global.platformStr == "tjlttv" || isLimitCost15 || isLimitCost20 ||isLimitCost2 || isLimitCost10)
 		{
 			return true;
 		}

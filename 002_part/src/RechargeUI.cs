@@ -1144,7 +1144,7 @@ public class RechargeUI : MonoBehaviour
         }
         else
         {
-            int numberlack = rlo.rPrice - Global.savedata.account.rmb;
+            int numberlack = rlo.rPrice;
             mainmenu.OpenSelectRechargePanel(numberlack, 0, string.Empty, () =>
             {
                 mainmenu.CloseSelectRechargePanel();

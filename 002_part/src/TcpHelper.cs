@@ -1,11 +1,12 @@
+using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 
 /// <summary>
-/// The phone gamepads' listener: keeps each client that connects, accepted in the background. It
-/// listens once; a later Run is a no-op until Stop.
+/// The phone gamepads' listener: keeps each client that connects, accepted in the background, until
+/// its connection ends. It listens once; a later Run is a no-op until Stop.
 /// </summary>
 public class TcpHelper
 {
@@ -41,6 +42,21 @@ public class TcpHelper
 			TcpClient client = await l.AcceptTcpClientAsync();
 			lock (clientPool)
 				clientPool.Add(client);
+			_ = Watch(client);
 		}
+	}
+
+	// A client leaves the pool, closed, when its connection ends.
+	async Task Watch(TcpClient client)
+	{
+		byte[] buffer = new byte[256];
+		try
+		{
+			while (await client.GetStream().ReadAsync(buffer, 0, buffer.Length) > 0) { }
+		}
+		catch (Exception) { }
+		lock (clientPool)
+			clientPool.Remove(client);
+		client.Close();
 	}
 }

@@ -17,8 +17,11 @@ namespace UnityEngine
 
         internal AndroidJavaObject(object value) { this.value = value; type = value.GetType(); }
 
+        // As in the engine, the bridge exists only on Android: elsewhere creating a Java object throws.
         protected AndroidJavaObject(string className)
         {
+            if (Application.platform != RuntimePlatform.Android)
+                throw new AndroidJavaException("the Java bridge is only available on Android");
             var name = className.Replace('/', '.');
             type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
                 ?? throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);

@@ -344,14 +344,16 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData("Cyber", false, "GdeGameTV", true, true)]
-        [InlineData("tjlttv", false, "cyberTV", true, false)]
-        [InlineData("other", true, "HneGameTV", true, true)]
-        [InlineData("other", false, "other", false, false)]
-        public void PayLimitAndLocalGiftByChannel(string platform, bool limit10, string channel, bool limited, bool localGift)
+        [InlineData("Cyber", null, "GdeGameTV", true, true)]
+        [InlineData("tjlttv", null, "cyberTV", true, false)]
+        [InlineData("other", "isLimitCost10", "HneGameTV", true, true)]
+        [InlineData("other", "isLimitCost2", "SceGameTV", true, true)]
+        [InlineData("other", null, "other", false, false)]
+        public void PayLimitAndLocalGiftByChannel(string platform, string limit, string channel, bool limited, bool localGift)
         {
             Global.platformStr = platform;
-            GameManager.isLimitCost10 = limit10;
+            if (limit != null)
+                typeof(GameManager).GetField(limit).SetValue(null, true);
             SOLVOMEX.Instance.SOLVOMEXPlatformName = channel;
             Assert.Equal((limited, localGift), (GameManager.isLimitPay(), GameManager.isLocalGift()));
         }

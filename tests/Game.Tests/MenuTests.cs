@@ -247,17 +247,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ExchangeWithTooFewDiamondsOpensTheRechargeForTheShortfall()
+        public void ExchangeWithTooFewDiamondsOpensARechargeThatCoversThePrice()
         {
-            Global.savedata.updateMoney(0, 1);
+            Global.savedata.updateMoney(0, 37);
             var ui = Screen<UIControl>("UIControl");
             var recharge = Recharge(ui);
             var ex = Exchange(ui);
             ex.uicontrol = ui;
-            ex.Refresh(2500, null);
+            ex.Refresh(90000, null);
             ex.transform.FindChild("YesBtn").SendMessage("OnClick");
-            Assert.Equal((true, 2), (recharge.gameObject.activeSelf, recharge.payRMBPrice));
-            Assert.Equal((0, 1, true), (Acc.coin, Acc.rmb, ex.gameObject.activeSelf));
+            Assert.Equal((true, 90, "Buy10RMB"), (recharge.gameObject.activeSelf, recharge.payRMBPrice, recharge.buyBtn.onClick[0].methodName));
+            Assert.Equal((0, 37, true), (Acc.coin, Acc.rmb, ex.gameObject.activeSelf));
         }
 
         static TryRoleGameOver TryRole(UIControl ui)
@@ -331,7 +331,7 @@ namespace Game.Tests
             if (bought)
                 Assert.Equal(("角色购买成功！", "10", false), (Note(menu), shop.jewelLabel.text, shop.buyRoleBtn.activeSelf));
             else
-                Assert.Equal((30, 20), (select.payRMBPrice, Acc.rmb));
+                Assert.Equal((50, 20), (select.payRMBPrice, Acc.rmb));
         }
 
         static LevelUpDown Levels()

@@ -19,26 +19,33 @@ namespace Game.Tests
             return new BarcodeReaderGeneric().Decode(new RGBLuminanceSource(lum, t.width, t.height, RGBLuminanceSource.BitmapFormat.Gray8))?.Text;
         }
 
-        [Fact]
-        public void LobbyShowsTheJoinCodeAndEntersWhenBothPlayersAreReady()
+        // The lobby on the main menu with its server started; the panel is closed.
+        static (MainMenu, BarcodeCam) Lobby()
         {
             LoadSave();
             GSDKJNI.InternalNetworkPlatform = true;
             SOLVOMEX.Instance.Initialize();
             Add<StartServer>("StartServer");
+            var main = Add<MainMenu>("MainMenu");
+            var panel = main.infinite2PReadyPanel = Obj("Ready2P", main.gameObject);
+            panel.SetActive(false);
+            var cam = panel.AddComponent<BarcodeCam>();
+            cam.main = main;
+            cam.p1 = Obj("P1", panel);
+            cam.p2 = Obj("P2", panel);
+            cam.p2bag = Obj("P2Bag", panel);
+            cam.p2Joybag = Obj("P2JoyBag", panel);
+            cam.p1Sprite = Add<UISprite>("P1Sprite", panel);
+            EngineHost.Frame();
+            return (main, cam);
+        }
+
+        [Fact]
+        public void LobbyShowsTheJoinCodeAndEntersWhenBothPlayersAreReady()
+        {
             try
             {
-                var main = Add<MainMenu>("MainMenu");
-                var panel = main.infinite2PReadyPanel = Obj("Ready2P", main.gameObject);
-                panel.SetActive(false);
-                var cam = panel.AddComponent<BarcodeCam>();
-                cam.main = main;
-                cam.p1 = Obj("P1", panel);
-                cam.p2 = Obj("P2", panel);
-                cam.p2bag = Obj("P2Bag", panel);
-                cam.p2Joybag = Obj("P2JoyBag", panel);
-                cam.p1Sprite = Add<UISprite>("P1Sprite", panel);
-                EngineHost.Frame();
+                var (main, cam) = Lobby();
                 main.OpenInfinite2PReadyPanel(3);
                 EngineHost.Frame();
                 Assert.Same(cam.encoded, Assert.Single(EngineHost.Drawn).texture);
@@ -49,6 +56,27 @@ namespace Game.Tests
                 using var phone = new TcpClient("127.0.0.1", 8080);
                 RunUntil(() => Application.loadedLevelName == "Loading");
                 Assert.Equal((GameMode.INFINITE2P, 3, "normal01"), (GameManager.gamemode, GameManager.currentLevel, Global.LoadName));
+            }
+            finally
+            {
+                StartServer.tcpHelper.Stop();
+            }
+        }
+
+        [Fact]
+        public void PhoneThatHungUpNoLongerReadiesPlayerTwo()
+        {
+            try
+            {
+                var (main, cam) = Lobby();
+                main.OpenInfinite2PReadyPanel(3);
+                using (var phone = new TcpClient("127.0.0.1", 8080))
+                    RunUntil(() => cam.p2.activeSelf);
+                RunUntil(() => StartServer.tcpHelper.clientPool.Count == 0);
+                cam.gameObject.SetActive(false);
+                main.OpenInfinite2PReadyPanel(3);
+                EngineHost.Frame();
+                Assert.False(cam.p2.activeSelf);
             }
             finally
             {

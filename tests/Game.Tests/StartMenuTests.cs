@@ -164,16 +164,20 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(true, false, 0)]
-        [InlineData(false, true, 7)]
-        public void TheExternalSaveStaysWhenEmptyOrAnInternalSaveExists(bool emptyExternal, bool internalSave, int coin)
+        [InlineData(true, false, false, 0)]
+        [InlineData(false, true, false, 7)]
+        [InlineData(false, false, true, 0)]
+        public void TheExternalSaveStaysWhenEmptyOrAnInternalSaveExistsOrOffAndroid(bool emptyExternal, bool internalSave, bool offAndroid, int coin)
         {
+            if (offAndroid)
+                EngineHost.SetPlatform(RuntimePlatform.WindowsEditor);
             if (internalSave)
                 SaveAt(Internal, 7);
             if (emptyExternal)
                 File.WriteAllBytes(External, new byte[0]);
             else
                 SaveAt(External, 123);
+            Global.persistendatapath = Path.Combine(Dir, "save");
 
             Boot();
 
