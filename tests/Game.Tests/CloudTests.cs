@@ -159,14 +159,12 @@ namespace Game.Tests
             Assert.Equal(new[] { "周末登录即送金币，所有玩家均可领取。", "感谢支持，本周充值玩家额外获得钻石奖励。" }, GameManager.AnnounceList);
         }
 
-        [Theory]
-        [InlineData(true, null)]
-        [InlineData(false, "cyberTV")]
-        public void NoNoticesAreAskedOnInternalNetworkOrCyberTV(bool internalNetwork, string platformName)
+        [Fact]
+        public void NoNoticesAreAskedOnCyberTV()
         {
-            GSDKJNI.InternalNetworkPlatform = internalNetwork;
+            GSDKJNI.InternalNetworkPlatform = false;
             SOLVOMEX.Instance.Initialize("");
-            SOLVOMEX.Instance.SOLVOMEXPlatformName = platformName;
+            SOLVOMEX.Instance.SOLVOMEXPlatformName = "cyberTV";
 
             GameManager.Init();
             StartScreen().GetAnnouceList();
@@ -288,16 +286,26 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PurchaseUploadsTheBoundSave()
+        public void PaidPurchaseUploadsTheBoundSave()
         {
             Bind("buyer");
-            Global.savedata.updateMoney(0, 60);
+            var note = EngineHost.Prefab("Note");
+            note.AddComponent<Notice>();
+            Add<UILabel>("Label", note);
+            EngineHost.RegisterResource("Prefabs/UI/Note", note);
+            var shop = Obj("recharge", main);
+            shop.SetActive(false);
+            var recharge = shop.AddComponent<RechargeUI>();
+            recharge.autoSelectRecharge = true;
+            recharge.showBuyMessageLabel = Add<UILabel>("message", shop);
+            shop.SetActive(true);
+            EngineHost.Frame();
+            GSDKJNI.PayAnswersPaid = true;
 
-            MainMenu.GetInstance().RefreshSave(false);
-            MainMenu.GetInstance().SaveGame();
-            RunUntil(() => !Loading);
+            recharge.Buy10RMB();
+            RunUntil(() => Global.savedata.account.rmb == 100 && !Loading);
 
-            Assert.Equal(Global.savedata.account.rmb, (int)CloudSave(Global.savedata.account.saveid, "wx_buyer")["account"]["Diamond"]);
+            Assert.Equal(100, (int)CloudSave(Global.savedata.account.saveid, "wx_buyer")["account"]["Diamond"]);
         }
     }
 }

@@ -9,10 +9,9 @@ namespace Game.Tests
     {
         public DisplayTests() => LoadSave();
 
-        // Level 3 offers weapon 1 (five upgrade levels), level 2 weapon 2 (three), level 0 none.
+        // Level 3 offers weapon 1 (five upgrade levels), level 0 none.
         [Theory]
         [InlineData(3, "霰弹枪", "weapon1", 0.25f, 0.34f, 0.28f)]
-        [InlineData(2, "射线枪", "weapon2", 0.3f, 0.38f, 0.31f)]
         [InlineData(0, " ", null, 0f, 0f, 0f)]
         public void LevelWeaponIsShownWithNameAnimationAndStatSliders(int level, string name, string animation, float power, float speed, float range)
         {

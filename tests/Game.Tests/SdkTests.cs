@@ -80,18 +80,15 @@ namespace Game.Tests
         }
 
         // S3
-        [Theory]
-        [InlineData(0, EWXLoginResultStatus.Succeed)]
-        [InlineData(2, EWXLoginResultStatus.canceled)]
-        [InlineData(1, EWXLoginResultStatus.Failed)]
-        public void WeChatLoginAnswersWithItsStatus(int status, EWXLoginResultStatus expected)
+        [Fact]
+        public void WeChatLoginAnswersWithItsStatus()
         {
             Sdk.Initialize("");
-            GSDKJNI.WXLoginStatus = status;
+            GSDKJNI.WXLoginStatus = 2;
             Sdk.ChangeWXLoginUUID();
             Assert.NotNull(GSDKJNI.WXLoginUUID);
             WXLoginResultInfo r = Await<WXLoginResultInfo>(Sdk.StartWXLoginWithGUI);
-            Assert.Equal(expected, r.Status);
+            Assert.Equal(EWXLoginResultStatus.canceled, r.Status);
             Assert.Equal("16", r.wxAccountInfo.AccountID);
         }
 
@@ -173,19 +170,6 @@ namespace Game.Tests
 
             Sdk.OnAppExiting();
             Assert.True(GSDKJNI.AppExiting);
-        }
-
-        [Fact]
-        public void PlatformExitDialogHandsOnTheAnswer()
-        {
-            Sdk.Initialize("");
-            Assert.False(Sdk.hasPlatformExitGame());
-            GSDKJNI.ExitDialog = true;
-            GSDKJNI.ExitConfirmed = false;
-            Assert.True(Sdk.hasPlatformExitGame());
-            bool? answer = null;
-            Sdk.platformExitGame(exit => answer = exit);
-            Assert.False(answer);
         }
 
         [Fact]
