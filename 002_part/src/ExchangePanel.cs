@@ -31,17 +31,16 @@ public class ExchangePanel : MonoBehaviour {
 		   this.transform.gameObject.SetActive(false);
 		}else
 		{
-			int diamond=needdiamond;
 			if(mainmenu)
 		   {
 			   // Either mainmenu or uicontrol must be assigned; the panel works under both menus.
-			   mainmenu.OpenSelectRechargePanel(diamond,0,string.Empty,()=>{
+			   mainmenu.OpenSelectRechargePanel(needdiamond,0,string.Empty,()=>{
 				   mainmenu.CloseSelectRechargePanel();
 			   });
 			   
 		   }else
 		   {
-			   uicontrol.OpenSelectRechargePanel(diamond,0,string.Empty,()=>{
+			   uicontrol.OpenSelectRechargePanel(needdiamond,0,string.Empty,()=>{
 				   uicontrol.CloseSelectRechargePanel();
 			   });
 		   }

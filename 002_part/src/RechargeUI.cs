@@ -1144,8 +1144,7 @@ public class RechargeUI : MonoBehaviour
         }
         else
         {
-            int numberlack = rlo.rPrice;
-            mainmenu.OpenSelectRechargePanel(numberlack, 0, string.Empty, () =>
+            mainmenu.OpenSelectRechargePanel(rlo.rPrice, 0, string.Empty, () =>
             {
                 mainmenu.CloseSelectRechargePanel();
             });
