@@ -289,10 +289,7 @@ namespace Game.Tests
         public void PaidPurchaseUploadsTheBoundSave()
         {
             Bind("buyer");
-            var note = EngineHost.Prefab("Note");
-            note.AddComponent<Notice>();
-            Add<UILabel>("Label", note);
-            EngineHost.RegisterResource("Prefabs/UI/Note", note);
+            RegisterNote();
             var shop = Obj("recharge", main);
             shop.SetActive(false);
             var recharge = shop.AddComponent<RechargeUI>();

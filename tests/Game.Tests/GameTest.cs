@@ -54,6 +54,15 @@ namespace Game.Tests
             return Obj(name, parent).AddComponent<T>();
         }
 
+        /// <summary>The note prefab ("Prefabs/UI/Note") that the screens' Notice makes its notes from.</summary>
+        protected static void RegisterNote()
+        {
+            var note = EngineHost.Prefab("Note");
+            note.AddComponent<Notice>();
+            Add<UILabel>("Label", note);
+            EngineHost.RegisterResource("Prefabs/UI/Note", note);
+        }
+
         /// <summary>A remote-control button: its "choose" highlight child, a collider and the TVBtn.</summary>
         protected static TVBtn Button(string name, GameObject parent = null)
         {

@@ -29,10 +29,7 @@ namespace Game.Tests
 
         static T Screen<T>(string name) where T : ScreenControl
         {
-            var note = EngineHost.Prefab("Note");
-            Add<UILabel>("text", note);
-            note.AddComponent<Notice>();
-            EngineHost.RegisterResource("Prefabs/UI/Note", note);
+            RegisterNote();
             return Add<T>(name);
         }
 

@@ -37,10 +37,7 @@ namespace Game.Tests
             }
             else
                 SOLVOMEX.Instance.Initialize(null);
-            var note = EngineHost.Prefab("Note");
-            Add<UILabel>("Label", note);
-            note.AddComponent<Notice>();
-            EngineHost.RegisterResource("Prefabs/UI/Note", note);
+            RegisterNote();
 
             var root = Obj(battle ? "UI" : "MainMenu", null, battle ? "UIControl" : null);
             root.SetActive(false);

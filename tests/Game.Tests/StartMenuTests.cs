@@ -40,10 +40,7 @@ namespace Game.Tests
             menu.findBackBtn = findBack.transform;
             menu.startBtn3 = start3.transform;
             menu.musicObj = EngineHost.Prefab("Music");
-            var note = EngineHost.Prefab("Note");
-            note.AddComponent<Notice>();
-            Obj("Label", note).AddComponent<UILabel>();
-            EngineHost.RegisterResource("Prefabs/UI/Note", note);
+            RegisterNote();
             EngineHost.RegisterResource("UI/HttpLoadingPanel", EngineHost.Prefab("HttpLoadingPanel"));
             root.SetActive(true);
             EngineHost.Frame();
