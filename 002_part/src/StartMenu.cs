@@ -282,10 +282,10 @@ public class StartMenu : MonoBehaviour
 		{
 			try
 			{
-				AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"); ;
+				using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"); ;
 
-				AndroidJavaClass JavaObj = new AndroidJavaClass("com.daldemex.pigBro2.Storage") ;
+				using AndroidJavaClass JavaObj = new AndroidJavaClass("com.daldemex.pigBro2.Storage") ;
                 
 
                 string android_outsideDataPath = JavaObj.CallStatic<string>("GetExternalStoragePath",jo);

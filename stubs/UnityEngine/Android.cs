@@ -10,7 +10,7 @@ namespace UnityEngine
         public AndroidJavaException(string message) : base(message) { }
     }
 
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         readonly Type type;
         readonly object value;
@@ -26,6 +26,9 @@ namespace UnityEngine
             type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
                 ?? throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
         }
+
+        // Nothing to release: no Java reference is held here.
+        public void Dispose() { }
 
         public void CallStatic(string methodName, params object[] args) => Call(methodName, args);
         public T CallStatic<T>(string methodName, params object[] args) => Wrap<T>(Call(methodName, args));

@@ -12,7 +12,7 @@ namespace JalmeVan
         {
             if (Application.platform == RuntimePlatform.Android)
             {
-                AndroidJavaClass jc = new AndroidJavaClass(className);
+                using AndroidJavaClass jc = new AndroidJavaClass(className);
 
                 if (jc == null)
                     return new object[] { false, string.Format("Java class not found:%s", className) };
@@ -40,7 +40,7 @@ namespace JalmeVan
         {
             if (Application.platform == RuntimePlatform.Android)
             {
-                AndroidJavaClass jc = new AndroidJavaClass(className);
+                using AndroidJavaClass jc = new AndroidJavaClass(className);
 
                 if (jc == null)
                     return new object[] { false, string.Format("Java class not found:%s", className) };
