@@ -123,20 +123,20 @@ public class ControlUITV : MonoBehaviour
         }
 
         //Bar条判断
-        if (dragSlider) {
+        if (dragSlider && nowBtn) {
             // When a drag slider is set, the chosen button is expected to carry a levelButton.
             targetPos = nowBtn.GetComponent<levelButton>().sliderv;
             // The slider starts from 0 and then slides toward targetPos in Update.
             dragSlider.value = 0;
         }
         // 滚动条判断(当前为  成就 Or 当前为  Bonus) 选择指定值
-        if (barSlider && nowBtn.transform.parent.GetComponent<AchievementUI>()) { // 如果为 成就的话...
+        if (barSlider && nowBtn && nowBtn.transform.parent.GetComponent<AchievementUI>()) { // 如果为 成就的话...
             targetPos2 = nowBtn.transform.parent.GetComponent<AchievementUI>().currentValue;
-        } else if (barSlider && nowBtn.transform.parent.GetComponent<MissionUI>()) {// 如果为 Bonus的话..
+        } else if (barSlider && nowBtn && nowBtn.transform.parent.GetComponent<MissionUI>()) {// 如果为 Bonus的话..
             targetPos2 = nowBtn.transform.parent.GetComponent<MissionUI>().currentValue;
-        } else if (barSlider && nowBtn.transform.GetComponent<WeaponShop>()) {
+        } else if (barSlider && nowBtn && nowBtn.transform.GetComponent<WeaponShop>()) {
             targetPos2 = nowBtn.transform.GetComponent<WeaponShop>().currentValue;
-        } else if (barSlider && nowBtn.transform.GetComponent<ChapterBtn>()) {
+        } else if (barSlider && nowBtn && nowBtn.transform.GetComponent<ChapterBtn>()) {
             targetPos2 = nowBtn.transform.GetComponent<ChapterBtn>().currentValue;
         }
     }
@@ -207,9 +207,8 @@ public class ControlUITV : MonoBehaviour
 
         // 判断是否按了返回按键
         if (GameManager.InputGetKeyEvent(KeyCode.JoystickButton1) || GameManager.InputGetKeyEvent(KeyCode.Escape)) {
-            // Back is handled before the active-controller check, so every enabled controller
-            // forwards it.
-            if (backBtn && backBtn.activeSelf) {
+            // Only the controller that holds the remote forwards it.
+            if (backBtn && backBtn.activeSelf && (!main || main.controlTV == this)) {
                 backBtn.SendMessage("OnClick");
             }
         }
@@ -488,7 +487,7 @@ public class ControlUITV : MonoBehaviour
             }
         }
         // 查看  backbtn gameobject里面包含   choose 去除Active
-        if (backBtn.transform.FindChild("choose")) {
+        if (backBtn && backBtn.transform.FindChild("choose")) {
             backBtn.transform.FindChild("choose").gameObject.SetActive(false);
         }
     }

@@ -121,13 +121,12 @@ public class DailyRewardUI : MonoBehaviour {
 
 	private void updateInfo ()
 	{
-		// A weapon reward is previewed only while the weapon is still unowned (or weapon 7 is
-		// unowned); otherwise the slot shows the plain item.
+		// A weapon reward is previewed only while the weapon is still unowned, as TakeReward grants
+		// it; otherwise the slot shows the plain item.
 		if (info.rewardweapon != 0)
 		{   
 			//判断是否有该武器
-			if(Global.savedata.getWeapon(info.rewardweapon).id==0
-			 ||Global.savedata.getWeapon(7).id==0)
+			if(Global.savedata.getWeapon(info.rewardweapon).id==0)
 			{
 			     weaponInfo weapon=Global.foodielocation.getWeaponInfo(info.rewardweapon);
 			     //每天奖励武器，显示动画
@@ -164,10 +163,9 @@ public class DailyRewardUI : MonoBehaviour {
 			icon.color = new Color (135.0f / 255.0f, 135.0f / 255.0f, 135.0f / 255.0f, 255.0f / 255.0f);	
 			cantake = false;
 		} else if (dayid == Global.savedata.account.dailyreward) {
-			haveTakeReward.SetActive (false);
-			icon.color = Color.white;
-				
 			if (firstday || secondday) { 
+				haveTakeReward.SetActive (false);
+				icon.color = Color.white;
 				cantake = true;
 			}	
 		} else {

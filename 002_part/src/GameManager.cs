@@ -352,9 +352,8 @@ public class GameManager
 	public static bool isKeyEnter ()
 	{
        
-        // Return is held-state (GetKey), while the other confirm keys fire only on the frame they
-        // are pressed.
-        if (Input.GetKey(KeyCode.Return)
+        // Every confirm key fires only on the frame it is pressed.
+        if (Input.GetKeyDown(KeyCode.Return)
              || Input.GetKeyDown(KeyCode.KeypadEnter)
             || Input.GetKeyDown(GameManager.DPAD_CENTER)
             || Input.GetKeyDown(KeyCode.JoystickButton0)

@@ -42,7 +42,7 @@ public void SetValue (int point,int coin,int roleAdd,List<IconCount> monsterkill
 		{
 			// For 100 points or more the payout is 10 coins per 100 points, rounded to the
 			// nearest: 149 gives 10 and 150 gives 20. The checks below it cannot trigger here.
-			increaseCoin = (int)Mathf.Round(point*0.01f) * 10;
+			increaseCoin = GameManager.Round(point*0.01f) * 10;
 						
 			if (increaseCoin<10 && increaseCoin>=5)
 				increaseCoin = 10;

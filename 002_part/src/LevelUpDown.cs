@@ -35,7 +35,7 @@ public class LevelUpDown : MonoBehaviour {
     /// 这个方法用于 至 恢复上次拿到的光标位置.
     /// </summary>
     public void UselastPos() {
-        int limit = GameManager.currentLevel;
+        limit = GameManager.currentLevel;
         levelindex = (limit - 1) / 20;
         StartCoroutine(updateInfo(0.0f));
     }

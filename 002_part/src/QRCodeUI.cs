@@ -11,8 +11,8 @@ public class QRCodeUI : MonoBehaviour
     {
         //创建图片大小
         encoded = new Texture2D(256, 256);
-        // If url is null, the texture keeps its blank contents and is still drawn.
-        if (url != null)
+        // If url is null or empty, the texture keeps its blank contents and is still drawn.
+        if (!string.IsNullOrEmpty(url))
         {
             var color32 = Encode(url, encoded.width, encoded.height);
             encoded.SetPixels32(color32);

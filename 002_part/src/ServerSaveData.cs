@@ -260,9 +260,9 @@ public class ServerSaveData
         testHttp.GetInstance().Post(url, param, delegate (string result)
         {
             Debug.Log("删除存档结果" + result);
+            resultAct(result);
             if (!result.Equals("Error"))
             {
-                resultAct(result);
                 JsonData json = JsonMapper.ToObject(result);
                 if ((int)json["status"] != 0)
                 {
@@ -368,7 +368,7 @@ public class ServerSaveData
         string str = string.Empty;
         foreach (KeyValuePair<string, string> kvp in dic)
         {
-            str += kvp.Key + "=" + kvp.Value + "&";
+            str += kvp.Key + "=" + Uri.EscapeDataString(kvp.Value) + "&";
         }
         str = str.Remove(str.Length - 1);
         return str;

@@ -22,7 +22,7 @@ public class UvTexture : MonoBehaviour {
 	void Update () {
 		if (visible) {
 			//两个UV都水平移动，不会造成贴图大小的变换只会使贴图循环  
-			ScrollUv(-scrollSpeed_X * Time.deltaTime,scrollSpeed_Y);//不断调用ScrollUv()方法  
+			ScrollUv(-scrollSpeed_X * Time.deltaTime,scrollSpeed_Y * Time.deltaTime);//不断调用ScrollUv()方法  
 		}	
 	}
 	void OnBecameVisible(){

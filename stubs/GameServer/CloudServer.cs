@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.Extensions.Logging;
 
 namespace GameServer
@@ -25,7 +26,6 @@ namespace GameServer
         const int TokenTimeoutSeconds = 300;
         static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         static readonly string[] Actions = { "add", "list", "data", "mark", "refresh", "remove", "update", "delete", "changeaccount" };
-        static readonly string[] Fields = { "gameid", "account", "device", "name", "data", "key", "timestamp", "token", "newaccount" };
 
         readonly Dictionary<long, Archive> archives = new Dictionary<long, Archive>();
         long nextId = 1;
@@ -60,20 +60,10 @@ namespace GameServer
             await context.Response.WriteAsync(JsonSerializer.Serialize(answer, JsonOptions));
         }
 
-        // The game posts "a=b&c=d" without encoding: a piece not starting with a field name and "=" belongs to the value before it.
+        // The game posts a URL-encoded form ("a=b&c=d").
         static Dictionary<string, string> ParseForm(string body)
         {
-            var form = new Dictionary<string, string>();
-            string last = null;
-            foreach (string piece in body.Split('&'))
-            {
-                int i = piece.IndexOf('=');
-                if (i > 0 && Fields.Contains(piece.Substring(0, i)))
-                    form[last = piece.Substring(0, i)] = piece.Substring(i + 1);
-                else if (last != null)
-                    form[last] += "&" + piece;
-            }
-            return form;
+            return QueryHelpers.ParseQuery(body).ToDictionary(p => p.Key, p => p.Value.ToString());
         }
 
         object Answer(string path, Dictionary<string, string> form)

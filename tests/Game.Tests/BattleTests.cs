@@ -319,8 +319,9 @@ namespace Game.Tests
         public void KeyHelpersReadHeldKeysPressesAndAxes()
         {
             EngineHost.Press(KeyCode.Return);
-            EngineHost.Frame();
             Assert.True(GameManager.isKeyEnter());
+            EngineHost.Frame();
+            Assert.False(GameManager.isKeyEnter());
             EngineHost.Release(KeyCode.Return);
             EngineHost.Press(KeyCode.KeypadEnter);
             Assert.True(GameManager.isKeyEnter());

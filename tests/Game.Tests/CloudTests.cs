@@ -189,15 +189,15 @@ namespace Game.Tests
         {
             Global.savedata.updateMoney(777, 0);
 
-            Bind("bind");
+            Bind("b&d=1+2");
 
-            Assert.Equal("wx_bind", Global.savedata.account.saveaccount);
+            Assert.Equal("wx_b&d=1+2", Global.savedata.account.saveaccount);
             Assert.NotEqual(0, Global.savedata.account.saveid);
             Assert.Equal("绑定成功！", Notice);
-            Assert.Equal("账号ID：wx_bind", Text("MainMenu/SettingPanel/accountname"));
+            Assert.Equal("账号ID：wx_b&d=1+2", Text("MainMenu/SettingPanel/accountname"));
             Assert.StartsWith("最后保存时间：", Text("MainMenu/SettingPanel/savetime"));
             Assert.True(Shown("MainMenu/SettingPanel/updateBtn") && !Shown("MainMenu/SettingPanel/SetAccountBtn"));
-            Assert.Equal(777, (int)CloudSave(Global.savedata.account.saveid, "wx_bind")["account"]["Coin"]);
+            Assert.Equal(777, (int)CloudSave(Global.savedata.account.saveid, "wx_b&d=1+2")["account"]["Coin"]);
         }
 
         [Fact]
@@ -239,6 +239,10 @@ namespace Game.Tests
             Assert.Equal("网络异常\n请查看网络连接状态", Text("MainMenu/SettingPanel/error/note2"));
             Assert.True(Shown("MainMenu/SettingPanel/updateBtn"));
             Assert.Equal("wx_offline", Global.savedata.account.saveaccount);
+            string removed = null;
+            ServerSaveData.GetInstance().RemoveSaveData(r => removed = r, Global.savedata.account.saveid, "wx_offline");
+            RunUntil(() => removed != null);
+            Assert.Equal("Error", removed);
         }
 
         [Theory]

@@ -96,12 +96,14 @@ namespace Game.Tests
         [InlineData(7, 3, 0, 2, 3, 3, 6)]
         [InlineData(2, 3, 2, 0, 2, 1, 1)]
         [InlineData(12, 4, 9, 9, 4, 3, 11)]
+        [InlineData(10, 7, 5, 1, 7, 2, -1)]
         public void TableIsBuiltRowByRowAndAStartOutsideItWalksBack(int count, int perRow, int x, int y, int xCount, int yCount, int chosen)
         {
             var p = Panel(count, 1);
+            p.barSlider = Add<UISlider>("bar");
             p.refreshButtonsTable(p.buttons, count, perRow, 0, x, y);
             Assert.Equal((xCount, yCount), (p.XCount, p.YCount));
-            Assert.Same(p.buttons[chosen], p.nowBtn);
+            Assert.Same(chosen < 0 ? null : p.buttons[chosen], p.nowBtn);
         }
 
         [Fact]
@@ -116,6 +118,7 @@ namespace Game.Tests
             int backs = 0;
             b.backBtn = Obj("back");
             b.backBtn.AddComponent<UIButton>().onClick.Add(new EventDelegate(() => backs++));
+            Panel("idle", 1, "i0").backBtn = b.backBtn;
             menu.ChangeTVControl(b.gameObject);
             menu.ChangeTVControl(a.gameObject);
             EngineHost.Frame();
@@ -181,7 +184,7 @@ namespace Game.Tests
             Global.savedata.account.takerewardtime = DateTime.Now.AddDays(-daysAgo).ToString();
             var d = Calendar(day)[0];
             EngineHost.Frame();
-            Assert.Equal(open, d.cantake);
+            Assert.Equal((open, day == 3 && !open), (d.cantake, d.haveTakeReward.activeSelf));
         }
 
         [Theory]
@@ -366,6 +369,10 @@ namespace Game.Tests
             Tap(KeyCode.RightArrow);
             Assert.Equal("page1_10", c.nowBtn.name);
             Assert.Equal(BackToMainType.NONE, GameManager.backtype);
+            GameManager.currentLevel = 5;
+            l.UselastPos();
+            EngineHost.Frame(2);
+            Assert.Equal("page0_4", c.nowBtn.name);
         }
 
         [Theory]

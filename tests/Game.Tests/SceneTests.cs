@@ -134,6 +134,7 @@ namespace Game.Tests
             water.SendMessage("OnBecameVisible");
             EngineHost.Frame(2);
             Assert.Equal(-0.02f, material.mainTextureOffset.x, 4);
+            Assert.Equal(0.02f, material.mainTextureOffset.y, 4);
             water.SendMessage("OnBecameInvisible");
             EngineHost.Frame(2);
             Assert.Equal(-0.02f, material.mainTextureOffset.x, 4);
