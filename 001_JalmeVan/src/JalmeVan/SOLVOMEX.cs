@@ -537,9 +537,9 @@ namespace JalmeVan
             {
                 Debug.Log("大版本更新测试: appConfig中的TestHasUpgrade可配置");
 				//编辑器回调
-				int status = TestHasMainUpgrade ? 0 : 3;
+				EMainUpgradeResultStatus status = TestHasMainUpgrade ? EMainUpgradeResultStatus.Succeed : EMainUpgradeResultStatus.NoNewVersion;
 				// TestHasMainUpgrade true gives {"Status":0}; false gives {"Status":3}.
-				string json = "{\"Status\":" + status + "}";
+				string json = "{\"Status\":" + (int)status + "}";
 				Debug.Log(json);
 				SOLVOMEXProxy proxy = GameObject.FindObjectOfType<SOLVOMEXProxy>();
                 proxy.OnJavaMainUpgradeResult(json);
