@@ -42,7 +42,7 @@ public class DailyRewardUI : MonoBehaviour {
 		main = GameObject.Find ("MainMenu").GetComponent<MainMenu> ();
 		//点击的是几天领取
 		dayid = int.Parse (this.name [this.name.Length - 1] + string.Empty);
-		info = Global.foodielocation.getDailyrewardInfo (dayid);
+		info = Global.localdb.getDailyrewardInfo (dayid);
 		jewelNumberLabel.text = info.itemname;
 
 		//领取奖励的时间
@@ -128,7 +128,7 @@ public class DailyRewardUI : MonoBehaviour {
 			//判断是否有该武器
 			if(Global.savedata.getWeapon(info.rewardweapon).id==0)
 			{
-			     weaponInfo weapon=Global.foodielocation.getWeaponInfo(info.rewardweapon);
+			     weaponInfo weapon=Global.localdb.getWeaponInfo(info.rewardweapon);
 			     //每天奖励武器，显示动画
 			     if(skeletonanimation)
 			     {

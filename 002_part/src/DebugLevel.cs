@@ -21,7 +21,7 @@ public class DebugLevel : MonoBehaviour {
 	}
 	// Use this for initialization
 	void Start () {
-		GameManager.Sceneindex = Global.foodielocation.getlevelInfo (GameManager.currentLevel).scene;
+		GameManager.Sceneindex = Global.localdb.getlevelInfo (GameManager.currentLevel).scene;
 		// Needs an object named "GameControl" holding a GameControl in the scene; otherwise this
 		// throws.
 		gamecontrol = GameObject.Find ("GameControl").GetComponent<GameControl> ();

@@ -25,7 +25,7 @@ public class EquipWindow : MonoBehaviour
 			int weaponid = int.Parse (weaponids [0]);
 			
 			if (weaponid != 0) {
-				weaponInfo weapon = Global.foodielocation.getWeaponInfo (weaponid);
+				weaponInfo weapon = Global.localdb.getWeaponInfo (weaponid);
 				
 				weaponskeletonAnimationArr [0].gameObject.SetActive (true);
 				weaponskeletonAnimationArr [0].name=weapon.id.ToString();

@@ -124,7 +124,7 @@ public class GameEquipWindow : MonoBehaviour
 		    }else
 		    {
 		    	
-				weaponInfo wp=Global.foodielocation.getWeaponInfo(id);
+				weaponInfo wp=Global.localdb.getWeaponInfo(id);
 
 				// Tapping the weapon already in use buys one pack of ammo, but only for weapons
 				// with a bulletcount under 1000, which are treated as limited.
@@ -159,7 +159,7 @@ public class GameEquipWindow : MonoBehaviour
 	private void ShowWeaponSpine (int weaponID, int index)
 	{
 			
-		weaponInfo weapon = Global.foodielocation.getWeaponInfo (weaponID)	;
+		weaponInfo weapon = Global.localdb.getWeaponInfo (weaponID)	;
 			
 			
 			weaponskeletonAnimationArr [index].gameObject.SetActive (true);

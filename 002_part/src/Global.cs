@@ -5,14 +5,14 @@ using UnityEngine;
 using LitJson;
 
 /// <summary>
-/// Game-wide state: the channel, the device, the fixed data (foodielocation) and the save (savedata,
+/// Game-wide state: the channel, the device, the fixed data (localdb) and the save (savedata,
 /// SaveData.db under persistendatapath). A new save database starts from StreamingAssets/SaveData.sql,
 /// the first version's schema; StartMenu.CheckAddSaveDataInfo brings it up to date with the helpers here.
 /// </summary>
 public static class Global
 {
 	public static SaveData savedata;
-	public static LocalDB foodielocation = new LocalDB ();
+	public static LocalDB localdb = new LocalDB ();
 	public static NetSaveDate netsavedate = new NetSaveDate ();
 	public static string platformStr;
 	public static string platformID;
@@ -24,7 +24,7 @@ public static class Global
 
 	public static void InitLocalDB ()
 	{
-		foodielocation = JsonMapper.ToObject<LocalDB> (File.ReadAllText (Path.Combine (Application.streamingAssetsPath, "LocalData.json")));
+		localdb = JsonMapper.ToObject<LocalDB> (File.ReadAllText (Path.Combine (Application.streamingAssetsPath, "LocalData.json")));
 	}
 
 	public static void InitSaveData ()

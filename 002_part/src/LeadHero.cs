@@ -33,7 +33,7 @@ public class LeadHero : MonoBehaviour
 	{
 		
 			// Role info uses currentID + 1.
-			currentRole=Global.foodielocation.getRoleInfo(currentID+1);
+			currentRole=Global.localdb.getRoleInfo(currentID+1);
 		
 			if (roleNameSprite != null) {
 				
@@ -80,7 +80,7 @@ public class LeadHero : MonoBehaviour
 	{
 		// Shows the weapon given by the current level; propweapon 0 means none, which blanks the
 		// name and skips the preview.
-		levelInfo levelinfo = Global.foodielocation.getlevelInfo (GameManager.currentLevel);
+		levelInfo levelinfo = Global.localdb.getlevelInfo (GameManager.currentLevel);
 		//获取当前关卡的武器ID
 		currentWeaponID = levelinfo.propweapon;
         if (currentWeaponID == 0)
@@ -92,7 +92,7 @@ public class LeadHero : MonoBehaviour
         }
 		
 		//武器信息
-		currentWeapon = Global.foodielocation.getWeaponInfo (currentWeaponID);
+		currentWeapon = Global.localdb.getWeaponInfo (currentWeaponID);
 		
 		if (weaponNameLabel)
 			weaponNameLabel.text = currentWeapon.name;

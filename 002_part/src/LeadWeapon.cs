@@ -31,7 +31,7 @@ public class LeadWeapon : MonoBehaviour
 
     public void SetWeapon(int id)
     {
-        weaponSprite.spriteName=Global.foodielocation.getWeaponInfo(id).image;
+        weaponSprite.spriteName=Global.localdb.getWeaponInfo(id).image;
     }
 	
 	
@@ -39,7 +39,7 @@ public class LeadWeapon : MonoBehaviour
 	
 	private void PropoWeapon()
 	{
-		levelInfo levelinfo = Global.foodielocation.getlevelInfo (GameManager.currentLevel);
+		levelInfo levelinfo = Global.localdb.getlevelInfo (GameManager.currentLevel);
 		//获取当前关卡的武器ID
 		currentWeaponID = levelinfo.propweapon;
         if (currentWeaponID == 0)
@@ -50,9 +50,9 @@ public class LeadWeapon : MonoBehaviour
         }
 		
 		//武器信息
-		currentWeapon = Global.foodielocation.getWeaponInfo (currentWeaponID);
+		currentWeapon = Global.localdb.getWeaponInfo (currentWeaponID);
 		// Uses the level-1 upgrade row, so the sliders show base stats.
-		weaponUpdate weaponupdate = Global.foodielocation.getWeaponupdateInfo (currentWeapon.id, 1);
+		weaponUpdate weaponupdate = Global.localdb.getWeaponupdateInfo (currentWeapon.id, 1);
 		if (weaponNameLabel)
 			weaponNameLabel.text = currentWeapon.name;
 			
@@ -65,7 +65,7 @@ public class LeadWeapon : MonoBehaviour
 		// maxlevel of 3 they start at 0, 3 and 6, and otherwise at 0, 5 and 10. Level L reads
 		// index L-1 within each block.
 		if (weaponsliders.Length>0) {
-			List<float> weaponsUI = Global.foodielocation.getWeaponUI (currentWeaponID);
+			List<float> weaponsUI = Global.localdb.getWeaponUI (currentWeaponID);
 			if (currentWeapon.maxlevel == 3) {
 						
 					

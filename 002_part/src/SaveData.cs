@@ -142,7 +142,7 @@ public class SaveData
 
 	public void buyWeapon (int id)
 	{
-		Put ("weaponBag", new weaponBag (id, 1, Global.foodielocation.getWeaponInfo (id).bulletcount));
+		Put ("weaponBag", new weaponBag (id, 1, Global.localdb.getWeaponInfo (id).bulletcount));
 	}
 
 	public void buyBullet (int id, int count)
@@ -239,9 +239,9 @@ public class SaveData
 
 	public void TakeReward (int itemId, int count)
 	{
-		if (itemId == Global.foodielocation.coinItem) {
+		if (itemId == Global.localdb.coinItem) {
 			updateMoney (count, 0);
-		} else if (itemId == Global.foodielocation.diamondItem) {
+		} else if (itemId == Global.localdb.diamondItem) {
 			updateMoney (0, count);
 		} else {
 			itemBag item = SearchIteminBag (itemId);
@@ -260,7 +260,7 @@ public class SaveData
 
 	public void TakeBigGift ()
 	{
-		foreach (string reward in Global.foodielocation.bigGift.Split (',')) {
+		foreach (string reward in Global.localdb.bigGift.Split (',')) {
 			string[] idcount = reward.Split ('*');
 			TakeReward (int.Parse (idcount [0]), int.Parse (idcount [1]));
 		}
@@ -274,7 +274,7 @@ public class SaveData
 
 	public void ShuffleRandomRewardIdToAccountListID ()
 	{
-		List<int> ids = Global.foodielocation.randomRewardList.Select (r => r.id).ToList ();
+		List<int> ids = Global.localdb.randomRewardList.Select (r => r.id).ToList ();
 		for (int i = ids.Count - 1; i > 0; i--) {
 			int j = UnityEngine.Random.Range (0, i + 1);
 			int t = ids [i];

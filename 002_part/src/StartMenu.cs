@@ -357,7 +357,7 @@ public class StartMenu : MonoBehaviour
         // An empty weapons list means the local database has not been loaded in this process yet.
         // Loading, the sounds and the music object happen once, so returning to this scene does
         // not duplicate them.
-        if (Global.foodielocation.weapons.Count == 0)
+        if (Global.localdb.weapons.Count == 0)
         {
 			Global.InitLocalDB();
 			Global.InitSaveData();
@@ -713,13 +713,13 @@ public class StartMenu : MonoBehaviour
 	void AddPetRewardInfoToAccounRewardListID()
 	{
 		List<int> accountRewardIdList = Global.savedata.GetAccountRandomRewardIdList ();
-		foreach (RandomReward ra in Global.foodielocation.randomRewardList)
+		foreach (RandomReward ra in Global.localdb.randomRewardList)
 		{
 			if (ra.type == RandomRewardType.PET)
 			{
 				for (int i = 0;i < accountRewardIdList.Count; i++)
 				{
-					RandomReward rRr = Global.foodielocation.GetRandomRewardById(accountRewardIdList[i]);
+					RandomReward rRr = Global.localdb.GetRandomRewardById(accountRewardIdList[i]);
 					if(rRr.type == RandomRewardType.COIN && rRr.coinCount == 7500)
 					{
 						Global.savedata.UpdateRandomRewardId (rRr.id,ra.id);

@@ -18,7 +18,7 @@ public class TryRoleGameOver : MonoBehaviour {
 	
 	}
     void OnEnable() {
-        roleInfo = Global.foodielocation.getRoleInfo(GameManager.nowRoleIDP1);
+        roleInfo = Global.localdb.getRoleInfo(GameManager.nowRoleIDP1);
         note.text = roleInfo.note;
         price.text = "X " + roleInfo.rPrice;
     }

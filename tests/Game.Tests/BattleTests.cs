@@ -248,7 +248,7 @@ namespace Game.Tests
             EngineHost.Frame();
 
             progress.setValue(0.5f);
-            progress.SetBigPos(Global.foodielocation.getlevelInfo(10));
+            progress.SetBigPos(Global.localdb.getlevelInfo(10));
             Assert.Equal(0.5f, bar.GetComponent<UISlider>().value);
             Assert.Equal(-13.125f, progress.bigCounts[0].transform.localPosition.x, 3);
             Assert.Equal(11.25f, progress.bigCounts[1].transform.localPosition.x, 3);

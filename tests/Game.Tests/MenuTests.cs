@@ -324,7 +324,7 @@ namespace Game.Tests
             var select = Recharge(menu);
             seller.gameObject.SetActive(true);
             EngineHost.Frame();
-            seller.BuySheep(Global.foodielocation.getRoleInfo(2));
+            seller.BuySheep(Global.localdb.getRoleInfo(2));
             Assert.Equal(bought, Acc.role == 2);
             Assert.Equal(bought ? 1 : 0, RoleOwned(2));
             Assert.Equal(!bought, select.gameObject.activeSelf);

@@ -188,14 +188,14 @@ namespace Game.Tests
             Build();
             Open(recharge.gameObject);
 
-            recharge.BuyPanda(Global.foodielocation.getRoleInfo(3));
+            recharge.BuyPanda(Global.localdb.getRoleInfo(3));
             Assert.True(enter.activeSelf);
             Assert.Equal("确认使用￥15 兑换当前选择角色", recharge.showBuyMessageLabel.text);
             Click(confirm);
             Assert.Equal((false, 1), (enter.activeSelf, Acc.role));
             Assert.Equal(new[] { "支付取消！" }, Notes());
 
-            recharge.BuyPanda(Global.foodielocation.getRoleInfo(3));
+            recharge.BuyPanda(Global.localdb.getRoleInfo(3));
             GSDKJNI.PayAnswersPaid = true;
             Click(confirm);
 

@@ -77,7 +77,7 @@ namespace Game.Tests
             Global.SetSaveAccount("player");
             Global.SetSaveID(7);
             Global.savedata.SetLeadFoolishID(2);
-            Global.foodielocation = new LocalDB();
+            Global.localdb = new LocalDB();
 
             Boot();
             Tap(KeyCode.UpArrow);
