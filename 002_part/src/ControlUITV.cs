@@ -481,9 +481,9 @@ public class ControlUITV : MonoBehaviour
     /// </summary>
     private void HideCloseBtn() {
         if (backBtn) {// 查看  backbtn gameobject 去除所有的 UIsprite挂载
-            UISprite[] cscs = backBtn.GetComponentsInChildren<UISprite>();
-            foreach (UISprite i in cscs) {
-                i.enabled = false;
+            UISprite[] sprites = backBtn.GetComponentsInChildren<UISprite>();
+            foreach (UISprite sprite in sprites) {
+                sprite.enabled = false;
             }
         }
         // 查看  backbtn gameobject里面包含   choose 去除Active

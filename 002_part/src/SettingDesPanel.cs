@@ -26,15 +26,15 @@ public class SettingDesPanel : PanelBase
         if(transform == null)
         {
             Transform father = MainMenu.GetInstance() && MainMenu.GetInstance().transform != null ? MainMenu.GetInstance().transform : null;
-            GameObject yd = Resources.Load("UI/SettingDesPanel") as GameObject;
-            GameObject ydi = GameObject.Instantiate(yd) as GameObject;
+            GameObject prefab = Resources.Load("UI/SettingDesPanel") as GameObject;
+            GameObject panel = GameObject.Instantiate(prefab) as GameObject;
 
-            ydi.SetActive(false);
-            ydi.transform.SetParent(father);
-            ydi.name = "SettingDesPanel";
-            ydi.transform.localScale = Vector3.one;
-            ydi.transform.localPosition = Vector3.zero;
-            Init(ydi.transform);
+            panel.SetActive(false);
+            panel.transform.SetParent(father);
+            panel.name = "SettingDesPanel";
+            panel.transform.localScale = Vector3.one;
+            panel.transform.localPosition = Vector3.zero;
+            Init(panel.transform);
         }
         base.Show(b);
         if (b)

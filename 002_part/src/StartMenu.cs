@@ -719,10 +719,10 @@ public class StartMenu : MonoBehaviour
 			{
 				for (int i = 0;i < accountRewardIdList.Count; i++)
 				{
-					RandomReward rRr = Global.localdb.GetRandomRewardById(accountRewardIdList[i]);
-					if(rRr.type == RandomRewardType.COIN && rRr.coinCount == 7500)
+					RandomReward accountReward = Global.localdb.GetRandomRewardById(accountRewardIdList[i]);
+					if(accountReward.type == RandomRewardType.COIN && accountReward.coinCount == 7500)
 					{
-						Global.savedata.UpdateRandomRewardId (rRr.id,ra.id);
+						Global.savedata.UpdateRandomRewardId (accountReward.id,ra.id);
 						return;
 					}
 				}

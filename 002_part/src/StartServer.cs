@@ -56,7 +56,7 @@ public class StartServer : MonoBehaviour{
 					break;
 				}
 			}
-			string itemid = GameManager.GetItemByProID(proid);
+			string itemtext = GameManager.GetItemByProID(proid);
 
 			//删除这个订单List
 			Global.DeletePayStr(result.Order);
@@ -83,7 +83,7 @@ public class StartServer : MonoBehaviour{
 
 
 
-			main.NoticePay("补单成功"+itemid);
+			main.NoticePay("补单成功"+itemtext);
 		} else {
 			Global.UpdatePayStr(result.Order,1);
 			Debug.Log (string.Format("验证失败 {0} {1}", result.Status, (int)result.Status));

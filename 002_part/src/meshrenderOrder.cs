@@ -7,9 +7,9 @@ public class meshrenderOrder : MonoBehaviour {
 	void Start () {
 		// Every MeshRenderer on this object and its children gets the same order, so the group
 		// sorts as one layer.
-		MeshRenderer[] cc = GetComponentsInChildren<MeshRenderer>();
-		for(int i=0;i<cc.Length;i++){
-			cc[i].sortingOrder = order;
+		MeshRenderer[] renderers = GetComponentsInChildren<MeshRenderer>();
+		for(int i=0;i<renderers.Length;i++){
+			renderers[i].sortingOrder = order;
 		}
 	}
 }

@@ -6,8 +6,8 @@ public class meshrenderOrderN : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Only this object's own renderer is set; children keep their order.
-		MeshRenderer cc = GetComponent<MeshRenderer>();
-		if(cc)
-			cc.sortingOrder = order;
+		MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
+		if(meshRenderer)
+			meshRenderer.sortingOrder = order;
 	}
 }
