@@ -59,8 +59,7 @@ public class GameManager
 	//是否是2组老玩家
 	private static bool IsOldVersionPayPlayer ()
 	{
-		bool oldPayPlayer = false;
-		return oldPayPlayer;
+		return false;
 	}
 
 	public static bool StopReciving = false;

@@ -213,9 +213,8 @@ public class RechargeUI : MonoBehaviour
         {
             inputlog.Add(e.keyCode + "");
         }
-        Event e2 = Event.current;
-        if (e2.type == EventType.KeyDown && e2.isKey)
-            inputlog2.Add(e2.keyCode + "");
+        if (e.type == EventType.KeyDown && e.isKey)
+            inputlog2.Add(e.keyCode + "");
     }
 
     /// <summary>

@@ -211,7 +211,7 @@ public class SettingPanel : PanelBase
                 }
                 else
                 {
-                    if((int)json["status"] == 4001)
+                    if((int)json["status"] == (int)GameDataCloudRequestStatus.DeviceError)
                     {
                         RefreshLastWriteTime(false);
                         SetControllerState("c1", 3);
